@@ -1,0 +1,6 @@
+/// <summary>
+/// A character reached the Oogle.
+/// </summary>
+public class IndieOogledEvent
+{
+}

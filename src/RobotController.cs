@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class RobotController : MonoBehaviour
+{
+    public bool Banmode;
+    public int Upgrade;
+}
