@@ -334,6 +334,7 @@ public class OogleGameLogic : MonoBehaviour
 			gameInfo.gameObject.SetActive(true);
 			gameInfo.text = "tap   to   play";
 			OogleController.setIndies(0);
+			indiesInOggle = 0;
 			
 			tempEarnTimer = 0;
 			timeToNextLevelTemp = 0;

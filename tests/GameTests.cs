@@ -244,6 +244,18 @@ public class GameTests
     }
 
     [Fact]
+    public void HomeWithRivalsOnTheChartStartsTheNextRoundWithFullPay()
+    {
+        FirstRound();
+        WaitFor(() => logic.topCrap[2].gameObject.activeSelf);
+        scene.Run("pause");
+        scene.Run("home");
+        FirstRound();
+        scene.Run("wait 5.1");
+        Assert.Equal("50000$", logic.earnings.text);
+    }
+
+    [Fact]
     public void EscapeOnTheMenuQuits()
     {
         bool quit = false;
