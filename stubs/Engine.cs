@@ -36,19 +36,14 @@ namespace UnityEngine
                     behaviour.started = true;
                     Send(behaviour, "Start");
                 }
-            foreach (MonoBehaviour behaviour in Behaviours())
-                if (behaviour.started && Live(behaviour))
-                    Send(behaviour, "Update");
+            Broadcast("Update");
             foreach (Routine routine in routines.ToArray())
-                if (routine.owner.gameObject.destroyed || Time.time >= routine.resume)
+                if (Time.time >= routine.resume)
                 {
                     routines.Remove(routine);
-                    if (!routine.owner.gameObject.destroyed)
-                        StartCoroutine(routine.owner, routine.steps);
+                    StartCoroutine(routine.owner, routine.steps);
                 }
-            foreach (MonoBehaviour behaviour in Behaviours())
-                if (behaviour.started && Live(behaviour))
-                    Send(behaviour, "LateUpdate");
+            Broadcast("LateUpdate");
             RemoveDoomed();
             Input.Deliver(null, false);
         }
@@ -60,7 +55,6 @@ namespace UnityEngine
         {
             doomed.AddRange(objects);
             RemoveDoomed();
-            routines.Clear();
             Time.time = 0;
             Time.timeScale = 1;
         }
@@ -86,7 +80,14 @@ namespace UnityEngine
 
         static bool Live(MonoBehaviour behaviour)
         {
-            return behaviour.enabled && behaviour.gameObject.activeInHierarchy && !behaviour.gameObject.destroyed;
+            return behaviour.enabled && behaviour.gameObject.activeInHierarchy;
+        }
+
+        static void Broadcast(string message)
+        {
+            foreach (MonoBehaviour behaviour in Behaviours())
+                if (behaviour.started && Live(behaviour))
+                    Send(behaviour, message);
         }
 
         static void RemoveDoomed()
@@ -100,6 +101,7 @@ namespace UnityEngine
                     obj.destroyed = true;
                 }
             doomed.Clear();
+            routines.RemoveAll(routine => routine.owner.gameObject.destroyed);
         }
 
         static void Send(MonoBehaviour behaviour, string message)

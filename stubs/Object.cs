@@ -40,8 +40,9 @@ namespace UnityEngine
             copies[source] = copy;
             foreach (Component component in source.components)
             {
-                copies[component] = (Component)component.MemberwiseClone();
-                copy.components.Add((Component)copies[component]);
+                var clone = (Component)component.MemberwiseClone();
+                copies[component] = clone;
+                copy.components.Add(clone);
             }
             foreach (GameObject child in Engine.objects.ToArray())
                 if (child.transform.parent == source.transform)
