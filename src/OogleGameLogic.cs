@@ -97,6 +97,7 @@ public class OogleGameLogic : MonoBehaviour
 	private float maximum = 0f;
 	private float duration = 3f;
 	private float startTime;
+	private float startTimefinal;
 #region pausePart
 	public Transform  pausePanel;
 	public Image pauseButton; 
@@ -220,7 +221,7 @@ public class OogleGameLogic : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits 1.5 s so the win effects play first, then opens the story and restarts startTime for
+	/// Waits 1.5 s so the win effects play first, then opens the story and sets startTimefinal for
 	/// its fade-in.
 	/// </summary>
 	private IEnumerator finalsun()
@@ -230,7 +231,7 @@ public class OogleGameLogic : MonoBehaviour
 		music3final.enabled = true;
 		finalPartPanel.SetActive(true);
 		finalText.text = finaltxt1;
-		startTime = Time.time;
+		startTimefinal = Time.time;
 
 		SunshineControllers[0].gameObject.SetActive(true);
 		SunshineControllers[1].gameObject.SetActive(true);
@@ -278,6 +279,10 @@ public class OogleGameLogic : MonoBehaviour
 					// The flag marks the first win. The story plays only then, and later rounds
 					// skip the tutorial.
 					PlayerPrefs.SetInt("firstrunnew", 1);
+					// Set now, so a tap before the story opens cannot leave game over without it.
+					// Its fade holds at 0 until finalsun opens it 1.5 s later.
+					finalPart = true;
+					startTimefinal = Time.time + 1.5f;
 					StartCoroutine(finalsun());
 					
 				}
@@ -434,7 +439,7 @@ public class OogleGameLogic : MonoBehaviour
 			{
 				// SmoothStep from 0 to 2 over duration (3 s) reaches alpha 1 at t = 0.5, about 1.5
 				// s after finalsun starts.
-				float t = (Time.time - startTime)/duration;
+				float t = (Time.time - startTimefinal)/duration;
 				float currentAlpha = Mathf.SmoothStep(maximum, minimum, t);
 				finalText.color = new Color(finalText.color.r, finalText.color.g, finalText.color.b, currentAlpha);
 				finalskipImage.color = new Color(finalskipImage.color.r, finalskipImage.color.g, finalskipImage.color.b, currentAlpha);
@@ -589,6 +594,8 @@ public class OogleGameLogic : MonoBehaviour
 		paused = false;
 		gameState = GameState.MainMenu;
 		pausePanel.gameObject.SetActive(false);
+		music2gameplay.enabled = false;
+		music1menu.enabled = true;
 	}
 	
 	public void ContinueGame()

@@ -192,7 +192,9 @@ public class GameTests
     {
         FirstRound();
         WaitFor(() => logic.gameState == OogleGameLogic.GameState.GameOver);
-        scene.Run("wait 1.4");
+        scene.Run("wait 1.3");
+        scene.Run("tap 0");
+        Assert.Equal(OogleGameLogic.GameState.GameOver, logic.gameState);
         Assert.False(logic.finalPartPanel.activeSelf);
         scene.Run("wait 0.2");
         Assert.True(logic.finalPartPanel.activeSelf);
