@@ -98,6 +98,7 @@ public class OogleGameLogic : MonoBehaviour
 	private float duration = 3f;
 	private float startTime;
 	private float startTimefinal;
+	private float finalsundelay = 1.5f;
 #region pausePart
 	public Transform  pausePanel;
 	public Image pauseButton; 
@@ -226,8 +227,7 @@ public class OogleGameLogic : MonoBehaviour
 	/// </summary>
 	private IEnumerator finalsun()
 	{
-		yield return new WaitForSeconds(1.5f);
-		finalPart = true;
+		yield return new WaitForSeconds(finalsundelay);
 		music3final.enabled = true;
 		finalPartPanel.SetActive(true);
 		finalText.text = finaltxt1;
@@ -280,9 +280,9 @@ public class OogleGameLogic : MonoBehaviour
 					// skip the tutorial.
 					PlayerPrefs.SetInt("firstrunnew", 1);
 					// Set now, so a tap before the story opens cannot leave game over without it.
-					// Its fade holds at 0 until finalsun opens it 1.5 s later.
+					// Its fade holds at 0 until finalsun opens it.
 					finalPart = true;
-					startTimefinal = Time.time + 1.5f;
+					startTimefinal = Time.time + finalsundelay;
 					StartCoroutine(finalsun());
 					
 				}
