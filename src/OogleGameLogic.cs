@@ -161,7 +161,7 @@ public class OogleGameLogic : MonoBehaviour
 	private void IndieCrappedEventHandler(IndieCrappedEvent e)
 	{
 		audioFart.PlayOneShot(smashed, 2.5f);
-		CrapAnimController crap = Instantiate(crapAnimController, new Vector3(e.Transform.position.x, -3.055f, 1), Quaternion.identity) as CrapAnimController;
+		Instantiate(crapAnimController, new Vector3(e.Transform.position.x, -3.055f, 1), Quaternion.identity);
 
 		increaseEarnings(25);
 
@@ -490,7 +490,7 @@ public class OogleGameLogic : MonoBehaviour
 				increaseEarnings(earns);
 				// The 5 s interval outlasts the 3 s fade, so the previous popup is destroyed
 				// before this reference is replaced.
-				increaseMoneyPrefabTemp = Instantiate(increaseMoneyPrefab, new Vector3(-0.3f, 3f), Quaternion.identity) as SpriteRenderer;
+				increaseMoneyPrefabTemp = Instantiate(increaseMoneyPrefab, new Vector3(-0.3f, 3f), Quaternion.identity);
 				increaseMoneyPrefabTemp.sprite = increaseMoney[indiesInOggle].sprite;
 				startTime = Time.time;
 				processearning = true;
@@ -550,7 +550,7 @@ public class OogleGameLogic : MonoBehaviour
 			// frame the meter is exactly 1.
 			if(BloodImage.fillAmount == 1 && robot.Upgrade < 5)
 			{
-				LevelUpTemp = Instantiate(LevelUp, new Vector3(0f, -2.53f), Quaternion.identity) as SpriteRenderer;
+				LevelUpTemp = Instantiate(LevelUp, new Vector3(0f, -2.53f), Quaternion.identity);
 				processlvlup = true;
 				startTimelvlup = Time.time;
 			}
