@@ -93,8 +93,8 @@ public class OogleGameLogic : MonoBehaviour
 
 
 	private bool processearning;
-	private float minimum = 2f;
-	private float maximum = 0f;
+	private float maximum = 2f;
+	private float minimum = 0f;
 	private float duration = 3f;
 	private float startTime;
 	private float startTimefinal;
@@ -106,8 +106,8 @@ public class OogleGameLogic : MonoBehaviour
 #endregion
 
 	private bool processlvlup;
-	private float minimumlvlup = 2f;
-	private float maximumlvlup = 0f;
+	private float maximumlvlup = 2f;
+	private float minimumlvlup = 0f;
 	private float durationlvlup = 3f;
 	private float startTimelvlup;
 
@@ -440,7 +440,7 @@ public class OogleGameLogic : MonoBehaviour
 				// SmoothStep from 0 to 2 over duration (3 s) reaches alpha 1 at t = 0.5, about 1.5
 				// s after finalsun starts.
 				float t = (Time.time - startTimefinal)/duration;
-				float currentAlpha = Mathf.SmoothStep(maximum, minimum, t);
+				float currentAlpha = Mathf.SmoothStep(minimum, maximum, t);
 				finalText.color = new Color(finalText.color.r, finalText.color.g, finalText.color.b, currentAlpha);
 				finalskipImage.color = new Color(finalskipImage.color.r, finalskipImage.color.g, finalskipImage.color.b, currentAlpha);
 				finalskipText.color = new Color(finalskipText.color.r, finalskipText.color.g, finalskipText.color.b, currentAlpha);
@@ -502,7 +502,7 @@ public class OogleGameLogic : MonoBehaviour
 			// Alpha runs from 2 to 0 over 3 s, so the popup stays fully opaque for about the first
 			// half.
 			float t = (Time.time - startTime)/duration;
-			float currentAlpha = Mathf.SmoothStep(minimum, maximum, t);
+			float currentAlpha = Mathf.SmoothStep(maximum, minimum, t);
 			increaseMoneyPrefabTemp.color = new Color(1f, 1f, 1f, currentAlpha);
 			increaseMoneyPrefabTemp.transform.position = new Vector2(increaseMoneyPrefabTemp.transform.position.x, increaseMoneyPrefabTemp.transform.position.y + 0.5f*Time.deltaTime);
 			// SmoothStep clamps t to 1, so alpha lands on exactly 0 at 3 s and this test is
@@ -517,7 +517,7 @@ public class OogleGameLogic : MonoBehaviour
 		if(processlvlup)
 		{
 			float t = (Time.time - startTimelvlup)/durationlvlup;
-			float currentAlpha = Mathf.SmoothStep(minimumlvlup, maximumlvlup, t);
+			float currentAlpha = Mathf.SmoothStep(maximumlvlup, minimumlvlup, t);
 			LevelUpTemp.color = new Color(1f, 1f, 1f, currentAlpha);
 			LevelUpTemp.transform.position = new Vector2(LevelUpTemp.transform.position.x, LevelUpTemp.transform.position.y + 0.5f*Time.deltaTime);
 			if (currentAlpha == 0)
