@@ -78,8 +78,8 @@ public class IndieGenerator : MonoBehaviour
                     
                     if (speak == 1)
                     {
-                        int cursy = Random.Range(0, currentObject.speaks.Count);
-                        currentObject.curSpeak.sprite = currentObject.speaks[cursy].sprite;
+                        int speakIndex = Random.Range(0, currentObject.speaks.Count);
+                        currentObject.curSpeak.sprite = currentObject.speaks[speakIndex].sprite;
                         currentObject.curSpeak.gameObject.SetActive(true);
                     }
                     currentObject.ogleGameLogic = ogleGameLogic;
